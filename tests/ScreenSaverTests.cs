@@ -47,6 +47,15 @@ namespace ScreenSaver.Tests
         }
 
         [Fact]
+        public void EachPoolCountsAllItsPairs()
+        {
+            Assert.Equal(Extra::ScreenSaver.Questionpool.Questions.Length, Extra::ScreenSaver.Questionpool.QuestionCount);
+            Assert.Equal(Extra::ScreenSaver.Questionpool.Answers.Length, Extra::ScreenSaver.Questionpool.QuestionCount);
+            Assert.Equal(Technician::ScreenSaver.Questionpool.Questions.Length, Technician::ScreenSaver.Questionpool.QuestionCount);
+            Assert.Equal(Technician::ScreenSaver.Questionpool.Answers.Length, Technician::ScreenSaver.Questionpool.QuestionCount);
+        }
+
+        [Fact]
         public void KeyPressOrClickClosesIt()
         {
             var form = new Extra::ScreenSaver.ScreenSaverForm();

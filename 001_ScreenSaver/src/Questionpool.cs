@@ -15,7 +15,7 @@ namespace ScreenSaver
         /// if this is larger than that array's length. It never reaches entries beyond the count if
         /// it is smaller.
         /// </summary>
-        public static int QuestionCount = 710;
+        public static int QuestionCount = 711;
         /// <summary>
         /// Entries are question text only, with no choices or pool identifiers. Several entries
         /// cite figures or options that are not stored here, such as "Figure E5-2" or "which of the

@@ -29,7 +29,7 @@ namespace ScreenSaver
         /// arrays. It is a public, non-readonly static field, so any code can also reassign it at
         /// run time.
         /// </summary>
-        public static int QuestionCount = 425;
+        public static int QuestionCount = 426;
         /// <summary>
         /// Questions and Answers are parallel arrays: the answer to Questions[i] is always
         /// Answers[i]. Inserting, removing or reordering an entry in one array without the same
