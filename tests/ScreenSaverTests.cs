@@ -56,6 +56,14 @@ namespace ScreenSaver.Tests
         }
 
         [Fact]
+        public void NoPoolTextHoldsAReplacementCharacter()
+        {
+            var texts = Extra::ScreenSaver.Questionpool.Questions.Concat(Extra::ScreenSaver.Questionpool.Answers)
+                .Concat(Technician::ScreenSaver.Questionpool.Questions).Concat(Technician::ScreenSaver.Questionpool.Answers);
+            Assert.DoesNotContain(texts, text => text.Contains('\uFFFD'));
+        }
+
+        [Fact]
         public void KeyPressOrClickClosesIt()
         {
             var form = new Extra::ScreenSaver.ScreenSaverForm();
