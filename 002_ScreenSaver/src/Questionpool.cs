@@ -1,6 +1,3 @@
-using System;
-using System.Linq;
-
 namespace ScreenSaver
 {
     /// <summary>
@@ -11,15 +8,6 @@ namespace ScreenSaver
     /// </summary>
     class Questionpool
     {
-        /// <summary>
-        /// The constructor does nothing, and creating an instance has no effect on the static data.
-        /// The static fields are initialized by the runtime before first use, whether or not an
-        /// instance is ever made.
-        /// </summary>
-        public Questionpool()
-        {
-        }
-
         /// <summary>
         /// Stated size of the bank, kept apart from the arrays rather than read from
         /// Questions.Length. Any code that uses it as an upper bound for an index, for example when
